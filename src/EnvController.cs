@@ -129,6 +129,7 @@ public class EnvController : MonoBehaviour
             Agent_B.ResetScene();
             Agent_A.gameOver = false;
             Agent_B.gameOver = false;
+            resetTimer = 0;
         }
     }
 }

@@ -418,8 +418,8 @@ public class Stage : Agent
             }
         }
 
-        // tileHeight only ever rises here, never falls after a clear; ResetScene is what sets it
-        // back to 0.
+        // tileHeight is worked out afresh each time, so it falls again after a clear.
+        tileHeight = 0;
         foreach (Transform line in boardNode)
         {
             if (line.childCount != 0)
@@ -559,26 +559,30 @@ public class Stage : Agent
         {
             Destroy(tile.gameObject);
         }
+        previewNode.DetachChildren();
 
         // 이전에 남은 테트로미노 제거
         foreach (Transform tile in tetrominoNode)
         {
             Destroy(tile.gameObject);
         }
+        tetrominoNode.DetachChildren();
 
         // 이전에 남은 게임 배경 제거
         foreach (Transform tile in backgroundNode)
         {
             Destroy(tile.gameObject);
         }
+        backgroundNode.DetachChildren();
 
         // 이전에 남은 게임 보드판 제거
         foreach (Transform tile in boardNode)
         {
-            // Destroy is deferred, so the old rows still exist this frame alongside the new ones
-            // built below; Find by name may return either.
             Destroy(tile.gameObject);
         }
+        // Destroy is deferred, so the old rows are detached now to keep Find from returning them
+        // before the new ones built below.
+        boardNode.DetachChildren();
 
         // 배경 배치
         CreateBackground();
