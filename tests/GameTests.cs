@@ -94,6 +94,7 @@ public class GameTests
         EnvController env = Start();
         new Trainer().Connect();
         AddTile(env.Agent_A, 10, 0);
+        TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
 
@@ -101,7 +102,7 @@ public class GameTests
         env.Agent_B.CreateBlocks(env.Agent_B.boardHeight);
         Assert.True(env.Agent_B.gameOver);
         Run(1);
-        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Console.SetOut(console);
 
         Assert.Contains("Agent_A: reward 1.000, ended", output.ToString());
         Assert.Contains("Agent_B: reward -1.000, ended", output.ToString());
@@ -148,10 +149,11 @@ public class GameTests
     public void TileWithoutSpriteRendererLogsAnError()
     {
         Engine.NewScene();
+        TextWriter console = Console.Error;
         StringWriter errors = new StringWriter();
         Console.SetError(errors);
         new GameObject("Block").AddComponent<Tile>();
-        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Console.SetError(console);
         Assert.Contains("SpriteRenderer", errors.ToString());
     }
 

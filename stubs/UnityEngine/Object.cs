@@ -15,8 +15,6 @@ namespace UnityEngine
         public static GameObject Instantiate(GameObject original)
         {
             GameObject clone = new GameObject(original.name + "(Clone)");
-            clone.transform.position = original.transform.position;
-            clone.transform.rotation = original.transform.rotation;
             foreach (Component component in original.components)
             {
                 clone.components.Add(component.CopyTo(clone));
