@@ -35,7 +35,7 @@ public class Stage : Agent
 
     public float moveAmount = 1.0f;
 
-    public int nowTile;
+    public int nowTile = -1;
     [Header("Tile")]
     public int nextTile = -1;
     public int rotation = 0;
@@ -320,6 +320,9 @@ public class Stage : Agent
             bottom.DetachChildren();
         }
 
+        // The stack has risen by cnt, so a second batch before the next lock moves these rows too.
+        tileHeight += cnt;
+
         // 라인별로 타일 생성
         int idx = Random.Range(0, boardWidth);
         for (int i = 0; i < cnt; i++)
@@ -431,9 +434,9 @@ public class Stage : Agent
                 }
             }
 
-            // Occupancy for the row: 1 where a tile is named by that column, 0 elsewhere; fixed at
-            // 10 columns.
-            List<int> _tmp = new List<int>(new int[10]);
+            // Occupancy for the row: 1 where a tile is named by that column, 0 elsewhere; one entry
+            // per column.
+            List<int> _tmp = new List<int>(new int[boardWidth]);
 
             foreach (Transform tile in line)
             {
@@ -607,11 +610,12 @@ public class Stage : Agent
 
     /// <summary>
     /// Keyboard control: WASD and Space for player 0, arrows and Slash for player 1. With no key
-    /// held, action slot 0 is left untouched.
+    /// held, action slot 0 is -1, which OnActionReceived ignores.
     /// </summary>
     public override void Heuristic(in ActionBuffers actionOut)
     {
         ActionSegment<int> discreteActionOut = actionOut.DiscreteActions;
+        discreteActionOut[0] = -1;
 
         // 키보드에 따라 행동에 대한 번호를 부여해 리턴합니다.
         switch (playerIdx)

@@ -31,18 +31,27 @@ public class GameTests
         Run(10);
         Assert.Equal(4, Blocks(env.Agent_A));
         Assert.Equal(4, Blocks(env.Agent_B));
+
+        // A board wider than 10 takes pieces in its last columns.
+        env = Program.BuildScene(0);
+        env.Agent_A.boardWidth = 12;
+        Hold(KeyCode.D, 36);
+        Input.Press(KeyCode.Space);
+        Run(15);
+        Assert.Contains(env.Agent_A.tileInfo, row => row[11] == 1);
     }
 
     [Fact]
     public void GravityDropsThePieceOneRowEachFallCycle()
     {
         EnvController env = Start();
-        float y = env.Agent_A.tetrominoNode.position.y;
+        Vector3 position = env.Agent_A.tetrominoNode.position;
 
+        // With no key held the piece only falls.
         Run(40);
-        Assert.Equal(y, env.Agent_A.tetrominoNode.position.y);
+        Assert.Equal(position, env.Agent_A.tetrominoNode.position);
         Run(20);
-        Assert.Equal(y - 1, env.Agent_A.tetrominoNode.position.y);
+        Assert.Equal(position + Vector3.down, env.Agent_A.tetrominoNode.position);
     }
 
     [Fact]
@@ -63,6 +72,11 @@ public class GameTests
         Assert.Equal(9, garbage.childCount);
         Assert.Equal(70f / 255f, garbage.GetChild(0).GetComponent<Tile>().color.r, 4);
         Assert.NotNull(env.Agent_B.boardNode.Find("1").Find("0"));
+
+        // A second batch before the next lock lifts the first one too.
+        env.Agent_B.CreateBlocks(1);
+        Assert.NotNull(env.Agent_B.boardNode.Find("2").Find("0"));
+        Assert.Equal(9, env.Agent_B.boardNode.Find("1").childCount);
     }
 
     [Fact]
@@ -77,12 +91,12 @@ public class GameTests
         Assert.Equal(0.1333f, env.Agent_A.GetCumulativeReward(), 4);
         Assert.Equal(-0.1333f, env.Agent_B.GetCumulativeReward(), 4);
 
-        // With no key held each decision moves the piece left, which counts as an idle move.
+        // Each side move counts as an idle move, even against the wall.
         float reward = env.Agent_A.GetCumulativeReward();
         while (env.Agent_A.unActionCnt <= 0.7f)
         {
             Assert.Equal(reward, env.Agent_A.GetCumulativeReward());
-            Run(1);
+            Hold(KeyCode.A, 1);
         }
         Run(1);
         Assert.True(env.Agent_A.GetCumulativeReward() < reward);
@@ -161,7 +175,7 @@ public class GameTests
     public void MoveOrTurnIntoAWallOrATileIsUndone()
     {
         EnvController env = Start();
-        Run(45);
+        Hold(KeyCode.A, 45);
         Assert.Equal(0, Cells(env.Agent_A).Min(cell => cell.column));
 
         env = Start();
@@ -223,6 +237,18 @@ public class GameTests
         }
     }
 
+    /// <summary>
+    /// Keeps the key pressed for the given frames.
+    /// </summary>
+    private static void Hold(KeyCode key, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Input.Press(key);
+            Engine.Frame();
+        }
+    }
+
     private static int Blocks(Stage stage)
     {
         int count = 0;
@@ -269,7 +295,8 @@ public class GameTests
     }
 
     /// <summary>
-    /// Counts the frames in which the stage's piece moved, turned or was replaced.
+    /// Counts the frames in which the stage's piece moved, turned or was replaced, with player 0's
+    /// down key held.
     /// </summary>
     private static int Changes(Stage stage, int frames)
     {
@@ -278,7 +305,7 @@ public class GameTests
         {
             List<(int column, int row)> before = Cells(stage);
             Transform block = stage.tetrominoNode.GetChild(0);
-            Engine.Frame();
+            Hold(KeyCode.S, 1);
             if (!before.SequenceEqual(Cells(stage)) || block != stage.tetrominoNode.GetChild(0))
             {
                 changes++;
