@@ -63,8 +63,6 @@ public class Stage : Agent
 
     #region Value
 
-    private Transform tmp;
-
     private float nextFallTime;
 
     private const int LEFT = 0;
@@ -97,23 +95,23 @@ public class Stage : Agent
 
         // All rows share this one list instance, sized for width 10, until CheckBoardColumn
         // replaces each row with its own list.
-        List<int> tmpList = new List<int>() { -1, -1, -1, -1, -1, -1, -1, -1, -1, -1 };
+        List<int> emptyRow = new List<int>() { -1, -1, -1, -1, -1, -1, -1, -1, -1, -1 };
         for (int i = 0; i < boardHeight; i++)
         {
-            tileInfo.Add(tmpList);
+            tileInfo.Add(emptyRow);
         }
     }
 
     public List<int> GetInfo()
     {
-        List<int> tmp = new List<int>();
+        List<int> info = new List<int>();
         
         // 다음 테트로미노
-        tmp.Add(nextTile);
+        info.Add(nextTile);
 
         // 현재 테트로미노
-        tmp.Add(nowTile);
-        return tmp;
+        info.Add(nowTile);
+        return info;
     }
 
     // 행동 실행 함수
@@ -436,13 +434,13 @@ public class Stage : Agent
 
             // Occupancy for the row: 1 where a tile is named by that column, 0 elsewhere; one entry
             // per column.
-            List<int> _tmp = new List<int>(new int[boardWidth]);
+            List<int> occupancy = new List<int>(new int[boardWidth]);
 
             foreach (Transform tile in line)
             {
-                _tmp[int.Parse(tile.gameObject.name)] = 1;
+                occupancy[int.Parse(tile.gameObject.name)] = 1;
             }
-            tileInfo[int.Parse(line.gameObject.name)] = _tmp;
+            tileInfo[int.Parse(line.gameObject.name)] = occupancy;
         }
     }
 
