@@ -44,7 +44,7 @@ public class EnvController : MonoBehaviour
             // Positive when this stack is lower than the opponent's. With A at 2 and B at 6:
             // (6-2)/(2+1)*0.1 = 0.133; reversed, (2-6)/(2+1)*0.1 = -0.133, divided by the lower
             // stack's height plus one.
-            agnetA_reward = (float)Agent_B.tileHeight - (float)Agent_A.tileHeight;
+            agnetA_reward = Agent_B.tileHeight - Agent_A.tileHeight;
             if (agnetA_reward >= 0)
             {
                 agnetA_reward *= (1f / (Agent_A.tileHeight + 1.0f));
@@ -63,7 +63,7 @@ public class EnvController : MonoBehaviour
         }
         if (Agent_B.added)
         {
-            agnetB_reward = (float)Agent_A.tileHeight - (float)Agent_B.tileHeight;
+            agnetB_reward = Agent_A.tileHeight - Agent_B.tileHeight;
             if (agnetB_reward >= 0)
             {
                 agnetB_reward *= (1f / (Agent_B.tileHeight + 1.0f));

@@ -119,7 +119,7 @@ public class Stage : Agent
     {
         ActionSegment<int> actionSegment = actionBuffers.DiscreteActions;
 
-        int behaviour = Mathf.FloorToInt(actionSegment[0]);
+        int behaviour = actionSegment[0];
 
         Vector3 moveDir = Vector3.zero;
         bool isRotate = false;
@@ -348,7 +348,7 @@ public class Stage : Agent
         }
         // A zero move checks the current piece against the raised stack; an overlap there has no
         // lock rule and is simply undone.
-        MoveTetromino(new Vector3(0, 0, 0), false);
+        MoveTetromino(Vector3.zero, false);
     }
 
     private void CheckBoardColumn()
