@@ -668,7 +668,7 @@ public class Stage : Agent
     /// <summary>
     /// 의사결정 주기 DecisionWaitingTime 마다 Decision Request 하도록 강제
     /// </summary>
-    public void WaitTimeInference(int action)
+    public void WaitTimeInference(int academyStepCount)
     {
         // While a trainer is connected, a decision is requested every Academy step; otherwise only
         // once per DecisionWaitingTime of accumulated fixed time.
